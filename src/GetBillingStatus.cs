@@ -19,6 +19,7 @@ public class GetBillingStatus : MonoBehaviour, IStoreListener
     public void OnInitialized(IStoreController controller, IExtensionProvider extensions)
     {
         PurchaseManager.m_Controller = controller;
+        PurchaseManager.m_extensions = extensions;
         PurchaseManager.m_AppleExtensions = extensions.GetExtension<IAppleExtensions>(); ;
         PurchaseManager.m_AppleExtensions.RegisterPurchaseDeferredListener(OnDeferred);
 

@@ -424,9 +424,9 @@ public class MenuScreen : MonoBehaviour
 		{
 			PlayerPrefs.SetInt ("StoreArrow", 0);
 		}
-		if (SelectModeSceneController.Instance != null && SelectModeSceneController.Instance.CurrentType == SelectModeSceneController.UIType.StoreMenu)
+		if (SelectModeSceneController.Instance != null && SelectModeSceneController.Instance.CurrentType == SelectModeSceneController.UIType.StoreMenu && PlayerPrefs.GetInt ("StoreArrow", 0) == 0)
 		{
-			// Scrolling the store list records the StoreArrow preference as 1.
+			// The hint arrow shows only while StoreArrow is 0; scrolling the store list sets it to 1.
 			if (Mathf.Abs (SmoothDelta.y) > 0.01f)
 			{
 				PlayerPrefs.SetInt ("StoreArrow", 1);

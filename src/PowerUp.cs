@@ -85,7 +85,7 @@ public class PowerUp : MonoBehaviour
         return false;
     }
 
-    public static float AttachPowerUp(GameObject gObj, PowerUpType type, PowerUpEventsHandler onEnd)
+    public static float AttachPowerUp(GameObject gObj, PowerUpType type, PowerUpEventsHandler onEnd = null)
     {
         AttachPowerUp(gObj, type, GetPowerUpDurationTimeForPowerUpType(type) * Time.timeScale).OnEnd = onEnd;
         return (GetPowerUpDurationTimeForPowerUpType(type) * Time.timeScale);

@@ -152,22 +152,22 @@ public class PurchaseManager
             {
                 prodsDic = new Dictionary<string, KProduct>();
 
-                KProduct prod1 = new KProduct("com.alibaba.upgrade1", "com.alibaba.upgrade1.mac", "Consumable");
+                KProduct prod1 = new KProduct("com.ixvonex.upgrade1", "com.ixvonex.upgrade1.mac", "Consumable");
                 prodsDic.Add(prod1.DefinitionId, prod1);
 
-                KProduct prod2 = new KProduct("com.alibaba.upgrade2", "com.alibaba.upgrade2.mac", "Consumable");
+                KProduct prod2 = new KProduct("com.ixvonex.upgrade2", "com.ixvonex.upgrade2.mac", "Consumable");
                 prodsDic.Add(prod2.DefinitionId, prod2);
 
-                KProduct prod3 = new KProduct("com.alibaba.upgrade3", "com.alibaba.upgrade3.mac", "Consumable");
+                KProduct prod3 = new KProduct("com.ixvonex.upgrade3", "com.ixvonex.upgrade3.mac", "Consumable");
                 prodsDic.Add(prod3.DefinitionId, prod3);
 
-                KProduct prod4 = new KProduct("com.alibaba.upgrade4", "com.alibaba.upgrade4.mac", "Consumable");
+                KProduct prod4 = new KProduct("com.ixvonex.upgrade4", "com.ixvonex.upgrade4.mac", "Consumable");
                 prodsDic.Add(prod4.DefinitionId, prod4);
 
-                KProduct prod5 = new KProduct("com.alibaba.upgrade5", "com.alibaba.upgrade5.mac", "Consumable");
+                KProduct prod5 = new KProduct("com.ixvonex.upgrade5", "com.ixvonex.upgrade5.mac", "Consumable");
                 prodsDic.Add(prod5.DefinitionId, prod5);
 
-                KProduct prod6 = new KProduct("com.alibaba.removeads2", "com.alibaba.removeads2.mac", "Consumable");
+                KProduct prod6 = new KProduct("com.ixvonex.removeads", "com.ixvonex.removeads.mac", "Consumable");
                 prodsDic.Add(prod6.DefinitionId, prod6);
             }
         }

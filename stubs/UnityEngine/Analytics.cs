@@ -1,0 +1,14 @@
+// Stands in for Unity Analytics (UnityEngine.Analytics): custom events are printed.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine.Analytics {
+	public enum AnalyticsResult { Ok }
+
+	public static class Analytics {
+		public static AnalyticsResult CustomEvent (string customEventName, IDictionary<string, object> eventData) {
+			Debug.Log("Analytics event: " + customEventName + " {" + string.Join(", ", eventData.Select(p => p.Key + ": " + p.Value)) + "}");
+			return AnalyticsResult.Ok;
+		}
+	}
+}
