@@ -58,6 +58,15 @@ public class AdManager : MonoBehaviour
 
     }
 
+    // The reward-based video is one object for the whole app: a later scene's AdManager alone is rewarded.
+    void OnDestroy()
+    {
+        if (admobRewardBasedVideo == null)
+            return;
+        admobRewardBasedVideo.OnAdRewarded -= HandleRewardBasedVideoRewarded;
+        admobRewardBasedVideo.OnAdClosed -= HandleRewardBasedVideoClosed;
+    }
+
 
 
     public bool IsLoadedRewardVideo(string zone = "")
@@ -78,7 +87,6 @@ public class AdManager : MonoBehaviour
 
 
 
-        StartCoroutine(WaitForAd());
         if (string.Equals(zone, string.Empty))
             zone = null;
 

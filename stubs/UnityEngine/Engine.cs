@@ -89,8 +89,11 @@ namespace UnityEngine
 		// A fresh engine: no objects, time 0, empty in-memory PlayerPrefs, seed 0. Registered scenes stay.
 		public static void Reset ()
 		{
-			foreach (GameObject g in Objects)
+			foreach (GameObject g in Objects) {
 				g.destroyed = true;
+				foreach (Component c in g.components)
+					c.destroyed = true;
+			}
 			Objects.Clear ();
 			nextFrame.Clear ();
 			touchFrames.Clear ();
