@@ -24,14 +24,46 @@ namespace GoogleMobileAds.Api {
 		}
 	}
 
-	public class RewardBasedVideoAd {
+	// What both kinds of ad do: a load answers a frame later (no fill while the kind's HasAd is false), a show uses it up.
+	public class FullScreenAd {
+		bool loaded;
+
+		public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed, OnAdLeavingApplication;
+		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+
+		protected void Load (Func<bool> hasAd) {
+			UnityEngine.Engine.NextFrame(() => {
+				loaded = hasAd();
+				if (loaded)
+					OnAdLoaded?.Invoke(this, EventArgs.Empty);
+				else
+					OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+			});
+		}
+
+		public bool IsLoaded () {
+			return loaded;
+		}
+
+		protected bool Open () {
+			if (!loaded)
+				return false;
+			loaded = false;
+			OnAdOpening?.Invoke(this, EventArgs.Empty);
+			return true;
+		}
+
+		protected void Close () {
+			OnAdClosed?.Invoke(this, EventArgs.Empty);
+		}
+	}
+
+	public class RewardBasedVideoAd : FullScreenAd {
 		// Test switch: false means loads fail (no fill).
 		public static bool HasAd = true;
 		static RewardBasedVideoAd instance;
-		bool loaded;
 
-		public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdStarted, OnAdClosed, OnAdLeavingApplication;
-		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+		public event EventHandler<EventArgs> OnAdStarted;
 		public event EventHandler<Reward> OnAdRewarded;
 
 		public static RewardBasedVideoAd Instance {
@@ -44,63 +76,34 @@ namespace GoogleMobileAds.Api {
 		}
 
 		public void LoadAd (AdRequest request, string adUnitId) {
-			UnityEngine.Engine.NextFrame(() => {
-				loaded = HasAd;
-				if (loaded)
-					OnAdLoaded?.Invoke(this, EventArgs.Empty);
-				else
-					OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
-			});
-		}
-
-		public bool IsLoaded () {
-			return loaded;
+			Load(() => HasAd);
 		}
 
 		public void Show () {
-			if (!loaded)
+			if (!Open())
 				return;
-			loaded = false;
-			OnAdOpening?.Invoke(this, EventArgs.Empty);
 			OnAdStarted?.Invoke(this, EventArgs.Empty);
 			UnityEngine.Engine.NextFrame(() => {
 				OnAdRewarded?.Invoke(this, new Reward { Type = "life", Amount = 1 });
-				OnAdClosed?.Invoke(this, EventArgs.Empty);
+				Close();
 			});
 		}
 	}
 
-	public class InterstitialAd {
+	public class InterstitialAd : FullScreenAd {
 		// Test switch: false means loads fail (no fill).
 		public static bool HasAd = true;
-		bool loaded;
-
-		public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed, OnAdLeavingApplication;
-		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 
 		public InterstitialAd (string adUnitId) {
 		}
 
 		public void LoadAd (AdRequest request) {
-			UnityEngine.Engine.NextFrame(() => {
-				loaded = HasAd;
-				if (loaded)
-					OnAdLoaded?.Invoke(this, EventArgs.Empty);
-				else
-					OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
-			});
-		}
-
-		public bool IsLoaded () {
-			return loaded;
+			Load(() => HasAd);
 		}
 
 		public void Show () {
-			if (!loaded)
-				return;
-			loaded = false;
-			OnAdOpening?.Invoke(this, EventArgs.Empty);
-			UnityEngine.Engine.NextFrame(() => OnAdClosed?.Invoke(this, EventArgs.Empty));
+			if (Open())
+				UnityEngine.Engine.NextFrame(Close);
 		}
 	}
 }
