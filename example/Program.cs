@@ -10,6 +10,7 @@ public static class Program
 	public static void Main (string[] args)
 	{
 		Engine.Reset ();
+		Engine.SetScreen (1080, 1920);
 		PlayerPrefs.FilePath = args.Length > 0 ? args [0] : "playerprefs.json";
 		Engine.RegisterScene ("Menu", MenuScene.Build);
 		Engine.RegisterScene ("Game", GameScene.Build);

@@ -12,8 +12,6 @@ namespace UnityEngine
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime { get { return Engine.FrameTime * timeScale; } }
-		public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
-		public static float realtimeSinceStartup { get; internal set; }
 		public static float timeScale { get; set; } = 1;
 		public static int frameCount { get; internal set; }
 	}
@@ -27,10 +25,7 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static string loadedLevelName { get; internal set; } = "";
-		public static bool isPlaying { get { return true; } }
 		public static void LoadLevel (string name) { Engine.pendingScene = name; }
-		public static void OpenURL (string url) { Debug.Log ("Open URL: " + url); }
-		public static void Quit () { Engine.QuitRequested = true; }
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -40,7 +35,6 @@ namespace UnityEngine
 		public int fingerId;
 		public Vector2 position, deltaPosition;
 		public TouchPhase phase;
-		public int tapCount;
 	}
 
 	public enum KeyCode
@@ -57,7 +51,6 @@ namespace UnityEngine
 		internal static HashSet<KeyCode> keys = new HashSet<KeyCode> ();
 		public static Touch[] touches { get { return (Touch[])current.Clone (); } }
 		public static int touchCount { get { return current.Length; } }
-		public static Touch GetTouch (int index) { return current [index]; }
 		public static bool GetKeyDown (KeyCode key) { return keys.Contains (key); }
 	}
 
@@ -105,7 +98,7 @@ namespace UnityEngine
 			holdAwake = 0;
 			pendingScene = null;
 			QuitRequested = false;
-			Time.time = Time.realtimeSinceStartup = 0;
+			Time.time = 0;
 			Time.frameCount = 0;
 			Time.timeScale = 1;
 			Input.current = new Touch[0];
@@ -153,7 +146,6 @@ namespace UnityEngine
 		{
 			Time.frameCount++;
 			Time.time += Time.deltaTime;
-			Time.realtimeSinceStartup += FrameTime;
 			Input.current = touchFrames.Count > 0 ? touchFrames.Dequeue () : new Touch[0];
 			Input.keys = new HashSet<KeyCode> (pendingKeys);
 			pendingKeys.Clear ();
@@ -197,7 +189,6 @@ namespace UnityEngine
 
 		// Input for the coming frames, as the touchscreen and keyboard would give it.
 		public static void Click (int index) { GUI.pendingClick = Controls [index].Rect.center; }
-		public static void ClickAt (Vector2 guiPoint) { GUI.pendingClick = guiPoint; }
 		public static void Slide (int index, float value) { GUI.pendingSlides.Add ((Controls [index].Rect.center, value)); }
 		public static void Key (KeyCode key) { pendingKeys.Add (key); }
 		public static void Touch (params Touch[] frame) { touchFrames.Enqueue (frame); }
@@ -209,9 +200,9 @@ namespace UnityEngine
 			float d = Screen.width / 3f;
 			Vector2 delta = direction == "left" ? new Vector2 (-d, 0) : direction == "right" ? new Vector2 (d, 0)
 				: direction == "up" ? new Vector2 (0, d) : direction == "down" ? new Vector2 (0, -d) : throw new ArgumentException (direction);
-			Touch (new Touch { position = start, phase = TouchPhase.Began, tapCount = 1 });
-			Touch (new Touch { position = start + delta, deltaPosition = delta, phase = TouchPhase.Moved, tapCount = 1 });
-			Touch (new Touch { position = start + delta, phase = TouchPhase.Ended, tapCount = 1 });
+			Touch (new Touch { position = start, phase = TouchPhase.Began });
+			Touch (new Touch { position = start + delta, deltaPosition = delta, phase = TouchPhase.Moved });
+			Touch (new Touch { position = start + delta, phase = TouchPhase.Ended });
 		}
 
 		public static IEnumerable<GUIText> ActiveGUITexts ()

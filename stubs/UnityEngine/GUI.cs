@@ -73,7 +73,6 @@ namespace UnityEngine
 		public Font font;
 		public int fontSize;
 		public TextAnchor anchor;
-		public Vector2 pixelOffset;
 		public Material material = new Material ();
 		public Color color = Color.white;
 	}

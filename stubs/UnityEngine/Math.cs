@@ -52,19 +52,10 @@ namespace UnityEngine
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public float magnitude { get { return MathF.Sqrt (sqrMagnitude); } }
 		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-		public void Normalize () { this = normalized; }
 		public static float Distance (Vector3 a, Vector3 b) { return (a - b).magnitude; }
-		public static float Dot (Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 		public static Vector3 Cross (Vector3 a, Vector3 b) { return new Vector3 (a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
 		public static Vector3 Scale (Vector3 a, Vector3 b) { return new Vector3 (a.x * b.x, a.y * b.y, a.z * b.z); }
 		public static Vector3 Lerp (Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01 (t); return a + (b - a) * t; }
-		public static Vector3 LerpUnclamped (Vector3 a, Vector3 b, float t) { return a + (b - a) * t; }
-		public static Vector3 MoveTowards (Vector3 current, Vector3 target, float maxDelta)
-		{
-			Vector3 d = target - current;
-			float m = d.magnitude;
-			return m <= maxDelta || m == 0 ? target : current + d / m * maxDelta;
-		}
 		public static Vector3 Min (Vector3 a, Vector3 b) { return new Vector3 (MathF.Min (a.x, b.x), MathF.Min (a.y, b.y), MathF.Min (a.z, b.z)); }
 		public static Vector3 Max (Vector3 a, Vector3 b) { return new Vector3 (MathF.Max (a.x, b.x), MathF.Max (a.y, b.y), MathF.Max (a.z, b.z)); }
 		public static Vector3 operator + (Vector3 a, Vector3 b) { return new Vector3 (a.x + b.x, a.y + b.y, a.z + b.z); }
@@ -115,8 +106,6 @@ namespace UnityEngine
 		}
 		public static Quaternion Euler (Vector3 e) { return Euler (e.x, e.y, e.z); }
 		public static Quaternion Inverse (Quaternion q) { return From (System.Numerics.Quaternion.Inverse (q.N)); }
-		public static Quaternion Slerp (Quaternion a, Quaternion b, float t) { return From (System.Numerics.Quaternion.Slerp (a.N, b.N, Mathf.Clamp01 (t))); }
-		public static Quaternion Lerp (Quaternion a, Quaternion b, float t) { return From (System.Numerics.Quaternion.Lerp (a.N, b.N, Mathf.Clamp01 (t))); }
 		public static Quaternion LookRotation (Vector3 forward) { return LookRotation (forward, Vector3.up); }
 		public static Quaternion LookRotation (Vector3 forward, Vector3 up)
 		{
@@ -156,15 +145,10 @@ namespace UnityEngine
 		public const float PI = MathF.PI;
 		public const float Deg2Rad = MathF.PI / 180f;
 		public const float Rad2Deg = 180f / MathF.PI;
-		public const float Infinity = float.PositiveInfinity;
-		public const float Epsilon = float.Epsilon;
 		public static float Abs (float f) { return MathF.Abs (f); }
 		public static int Abs (int i) { return Math.Abs (i); }
 		public static float Pow (float f, float p) { return MathF.Pow (f, p); }
 		public static float Sqrt (float f) { return MathF.Sqrt (f); }
-		public static float Sin (float f) { return MathF.Sin (f); }
-		public static float Cos (float f) { return MathF.Cos (f); }
-		public static float Sign (float f) { return f >= 0 ? 1 : -1; }
 		public static float Min (float a, float b) { return a < b ? a : b; }
 		public static float Max (float a, float b) { return a > b ? a : b; }
 		public static int Min (int a, int b) { return a < b ? a : b; }
@@ -173,18 +157,12 @@ namespace UnityEngine
 		public static int Clamp (int v, int min, int max) { return v < min ? min : v > max ? max : v; }
 		public static float Clamp01 (float v) { return Clamp (v, 0, 1); }
 		public static float Lerp (float a, float b, float t) { return a + (b - a) * Clamp01 (t); }
-		public static float InverseLerp (float a, float b, float v) { return a != b ? Clamp01 ((v - a) / (b - a)) : 0; }
-		public static float MoveTowards (float current, float target, float maxDelta)
-		{
-			return MathF.Abs (target - current) <= maxDelta ? target : current + Sign (target - current) * maxDelta;
-		}
 		public static float Repeat (float t, float length) { return Clamp (t - MathF.Floor (t / length) * length, 0, length); }
 		public static int RoundToInt (float f) { return (int)MathF.Round (f, MidpointRounding.ToEven); }
 		public static int FloorToInt (float f) { return (int)MathF.Floor (f); }
 		public static int CeilToInt (float f) { return (int)MathF.Ceiling (f); }
 		public static float Round (float f) { return MathF.Round (f, MidpointRounding.ToEven); }
 		public static float Floor (float f) { return MathF.Floor (f); }
-		public static bool Approximately (float a, float b) { return MathF.Abs (b - a) < MathF.Max (1e-6f * MathF.Max (MathF.Abs (a), MathF.Abs (b)), 1e-5f); }
 
 		// A critically damped spring towards target, stepped by Time.deltaTime.
 		public static float SmoothDamp (float current, float target, ref float currentVelocity, float smoothTime)
@@ -217,9 +195,6 @@ namespace UnityEngine
 		public static Color black { get { return new Color (0, 0, 0); } }
 		public static Color red { get { return new Color (1, 0, 0); } }
 		public static Color green { get { return new Color (0, 1, 0); } }
-		public static Color blue { get { return new Color (0, 0, 1); } }
-		public static Color yellow { get { return new Color (1, 0.92f, 0.016f); } }
-		public static Color gray { get { return new Color (0.5f, 0.5f, 0.5f); } }
 		public static Color clear { get { return new Color (0, 0, 0, 0); } }
 		public static Color Lerp (Color x, Color y, float t)
 		{
@@ -241,7 +216,6 @@ namespace UnityEngine
 		public Vector2 size { get { return new Vector2 (width, height); } }
 		public Vector2 center { get { return new Vector2 (x + width / 2, y + height / 2); } }
 		public bool Contains (Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
-		public bool Overlaps (Rect o) { return o.xMax > xMin && o.xMin < xMax && o.yMax > yMin && o.yMin < yMax; }
 		public override string ToString () { return string.Format ("(x:{0:F0}, y:{1:F0}, width:{2:F0}, height:{3:F0})", x, y, width, height); }
 	}
 

@@ -57,7 +57,6 @@ namespace UnityEngine
 		public void CrossFade (string name) { CurrentClip = name; }
 		public void CrossFade (string name, float fadeLength) { CurrentClip = name; }
 		public void CrossFade (string name, float fadeLength, PlayMode mode) { CurrentClip = name; }
-		public bool IsPlaying (string name) { return CurrentClip == name; }
 	}
 
 	public class Camera : Behaviour { }
@@ -154,9 +153,7 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log (object message) { Console.WriteLine (message); }
-		public static void LogWarning (object message) { Console.WriteLine (message); }
 		public static void LogError (object message) { Console.WriteLine (message); }
 		public static void DrawLine (Vector3 start, Vector3 end, Color color) { }
-		public static void DrawRay (Vector3 start, Vector3 dir, Color color) { }
 	}
 }

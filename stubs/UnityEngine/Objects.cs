@@ -161,7 +161,6 @@ namespace UnityEngine
 					Engine.Send (mb, value ? "OnEnable" : "OnDisable");
 			}
 		}
-		public bool isActiveAndEnabled { get { return enabledValue && gameObject.activeInHierarchy; } }
 	}
 
 	public class YieldInstruction { }
@@ -203,8 +202,6 @@ namespace UnityEngine
 			Engine.Step (co);
 			return co;
 		}
-		public void StopCoroutine (Coroutine co) { coroutines.Remove (co); }
-		public void StopAllCoroutines () { coroutines.Clear (); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -269,24 +266,20 @@ namespace UnityEngine
 			set { localRotation = parentValue is null ? value : Quaternion.Inverse (parentValue.rotation) * value; }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler (value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler (value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint (Vector3 p) { return position + rotation * Vector3.Scale (lossyScale, p); }
-		public Vector3 TransformDirection (Vector3 d) { return rotation * d; }
 		public Vector3 InverseTransformPoint (Vector3 p)
 		{
 			Vector3 local = Quaternion.Inverse (rotation) * (p - position), s = lossyScale;
 			return new Vector3 (Div (local.x, s.x), Div (local.y, s.y), Div (local.z, s.z));
 		}
-		public Vector3 InverseTransformDirection (Vector3 d) { return Quaternion.Inverse (rotation) * d; }
 
 		public void LookAt (Transform target) { LookAt (target.position); }
 		public void LookAt (Vector3 worldPosition) { rotation = Quaternion.LookRotation (worldPosition - position, Vector3.up); }
 		public void Rotate (Vector3 eulers) { localRotation = localRotation * Quaternion.Euler (eulers); }
 		public void Rotate (float x, float y, float z) { Rotate (new Vector3 (x, y, z)); }
-		public void Translate (Vector3 translation) { position += rotation * translation; }
 	}
 }
