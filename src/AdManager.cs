@@ -61,10 +61,8 @@ public class AdManager : MonoBehaviour
     // The reward-based video is one object for the whole app: a later scene's AdManager alone is rewarded.
     void OnDestroy()
     {
-        if (admobRewardBasedVideo == null)
-            return;
-        admobRewardBasedVideo.OnAdRewarded -= HandleRewardBasedVideoRewarded;
-        admobRewardBasedVideo.OnAdClosed -= HandleRewardBasedVideoClosed;
+        RewardBasedVideoAd.Instance.OnAdRewarded -= HandleRewardBasedVideoRewarded;
+        RewardBasedVideoAd.Instance.OnAdClosed -= HandleRewardBasedVideoClosed;
     }
 
 
