@@ -19,7 +19,7 @@ public class BottlesMenuController : MonoBehaviour, IStoreListener
 	private const int UpgradeEverythingBottlesQuantity1 = 45000; // $4.99
 	private const int UpgradeEverythingBottlesQuantity2 = 180000; // $19.99
 	private const int UpgradeEverythingBottlesQuantity3 = 500000; // $49.99
-	private const int UpgradeEverythingBottlesQuantity4 = 12000000; // $99.99
+	private const int UpgradeEverythingBottlesQuantity4 = 1200000; // $99.99
 
 	private static string UpgradeEverythingInAppPurchaseId = "com.ixvonex.upgrade1";
 	private static string UpgradeEverythingInAppPurchaseId1 = "com.ixvonex.upgrade2";
@@ -199,9 +199,13 @@ public class BottlesMenuController : MonoBehaviour, IStoreListener
             
 			GUIStyle buyButtonStyle = new GUIStyle(OptionsSkin.button) { font = ButtonNameFont, padding = { top = 2 } };
             if (GUI.Button(
-                   Tools.ScaledRect(rectsInfo.buyButtonRect.x, rectsInfo.buyButtonRect.y + padding, rectsInfo.buyButtonRect.width, rectsInfo.buyButtonRect.height), "Buy", buyButtonStyle))
+                   Tools.ScaledRect(rectsInfo.buyButtonRect.x, rectsInfo.buyButtonRect.y + padding, rectsInfo.buyButtonRect.width, rectsInfo.buyButtonRect.height), "Buy", buyButtonStyle) && handleTap)
             {
                 Debug.Log(string.Concat("Buy button '", Name, "' clicked"));
+                if (BottlesButtonClicked != null)
+                {
+                    BottlesButtonClicked(this);
+                }
             }
            
             GUIStyle backgroundStyle = new GUIStyle() { normal = { background = ButtonBackground } };
@@ -304,6 +308,13 @@ public class BottlesMenuController : MonoBehaviour, IStoreListener
 
 	private void OnEnable()
 	{
+	}
+
+	// The store answers the listener it was initialized with: when this screen goes, the next one initializes its own.
+	private void OnDestroy()
+	{
+		PurchaseManager.m_Controller = null;
+		PurchaseManager.m_AppleExtensions = null;
 	}
 
 	private void OnDisable()

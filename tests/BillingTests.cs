@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -25,7 +26,7 @@ public class BillingTests : GameTest
 		Assert.True (Shows (Declined));
 		Tap ("OK");
 		string[] packs = { "7500", "45000", "180000", "500000", "1200000" };
-		string[] coins = { "7,500", "45,000", "180,000", "500,000", "12,000,000" };
+		string[] coins = { "7,500", "45,000", "180,000", "500,000", "1,200,000" };
 		string[] prices = { "$0.99", "$4.99", "$19.99", "$49.99", "$99.99" };
 		for (int i = 0; i < 5; i++) {
 			Assert.True (Shows ("Get " + packs [i] + " coins"));
@@ -50,6 +51,32 @@ public class BillingTests : GameTest
 		Tap ("[coins-row]");
 		Assert.True (Shows ("Purchase successful"));
 		Assert.Equal (7600, Coins);
+		Assert.Empty (Engine.Errors);
+	}
+
+	[Fact]
+	public void AfterARunBuyRowAndBannerEachStartAPurchaseAndAPaidPackAddsItsCoins ()
+	{
+		Coins = 100;
+		OpenMenu ();
+		Tap ("Play");
+		Tap ("[pause-button]");
+		Tap ("Main Menu");
+		Tap ("Yes");
+		Tap ("Store");
+		Tap ("Get Coins");
+		foreach (string way in new[] { "Buy", "[coins-row]", "[coins-banner]" }) {
+			Tap (way);
+			Assert.True (Shows (Declined), way);
+			Tap ("OK");
+			Assert.False (Shows (Declined));
+		}
+		Assert.Equal (100, Coins);
+		FakeStore.Pays = true;
+		Engine.Click (Engine.Controls.ToList ().FindLastIndex (c => c.Text == "Buy"));
+		Engine.RunFrames (2);
+		Assert.True (Shows ("Purchase successful"));
+		Assert.Equal (1200100, Coins);
 		Assert.Empty (Engine.Errors);
 	}
 
