@@ -729,9 +729,9 @@ public class StoreMenuController : MonoBehaviour
                 padding = {top = 2}
             };
            
-            // This invisible button takes the click in the buy area. The "Buy" caption drawn
-            // further down shares the same rect and its return value is ignored.
-            if (AudioController.ButtonSound(Tools.ScaledRect(info.buyButtonRect.x, info.buyButtonRect.y + padding, info.buyButtonRect.width, info.buyButtonRect.height, false, false), string.Empty, buyButtonStyle))
+            // This invisible button takes the click in the buy area of items not yet owned. The "Buy"
+            // caption drawn further down shares the same rect and its return value is ignored.
+            if (!IsBought && AudioController.ButtonSound(Tools.ScaledRect(info.buyButtonRect.x, info.buyButtonRect.y + padding, info.buyButtonRect.width, info.buyButtonRect.height, false, false), string.Empty, buyButtonStyle))
             {
                 Debug.Log("Buy button '" + Name + "' clicked");
                 if (OnBuyButtonClicked != null)

@@ -10,14 +10,24 @@ public class MenuTests : GameTest
 
 	static int Slider (int n) { return Engine.Controls.Select ((c, i) => c.Kind == "Slider" ? i : -1).Where (i => i >= 0).ElementAt (n); }
 
-	// Taps the Buy button of the store row with that name, scrolling the list up until it shows whole.
-	static void Buy (string name)
+	// Taps the Buy button of the store row with that name, scrolling the list up until it shows whole; returns its rect.
+	static Rect Buy (string name)
 	{
 		for (int i = 0; i < 20 && !Engine.Controls.Any (c => c.Text == name && c.Rect.y < 1450); i++) {
 			Engine.Swipe ("up");
 			Engine.RunFrames (6);
 		}
-		Engine.Click (Engine.Controls.Take (Find (name)).ToList ().FindLastIndex (c => c.Text == "Buy"));
+		int buy = Engine.Controls.Take (Find (name)).ToList ().FindLastIndex (c => c.Text == "Buy");
+		Rect rect = Engine.Controls [buy].Rect;
+		Engine.Click (buy);
+		Engine.RunFrames (2);
+		return rect;
+	}
+
+	// Taps the middle of that rect: the first button drawn over it takes the touch.
+	static void TapAt (Rect rect)
+	{
+		Engine.Click (Engine.Controls.ToList ().FindIndex (c => c.Kind == "Button" && c.Rect.Contains (rect.center)));
 		Engine.RunFrames (2);
 	}
 
@@ -103,11 +113,11 @@ public class MenuTests : GameTest
 	[Fact]
 	public void StoreBuysAndSelectsLivesOption ()
 	{
-		Coins = 25000;
+		Coins = 100000;
 		OpenMenu ();
 		Tap ("Store");
-		Buy ("2 Lives");
-		Assert.Equal (0, Coins);
+		Rect buy = Buy ("2 Lives");
+		Assert.Equal (75000, Coins);
 		Assert.Equal (1, PlayerPrefs.GetInt ("HoverBoardIsBought"));
 		Assert.Equal (1, PlayerPrefs.GetInt ("PlayerVehicle"));
 		Assert.Equal (1, Count ("Active"));
@@ -115,17 +125,19 @@ public class MenuTests : GameTest
 		Tap ("Single live");
 		Assert.Equal (0, PlayerPrefs.GetInt ("PlayerVehicle"));
 		Assert.True (Find ("Active") < Find ("2 Lives"));
+		TapAt (buy);
+		Assert.Equal (75000, Coins);
 		Assert.Empty (Engine.Errors);
 	}
 
 	[Fact]
 	public void SurvivalModeUnlocksInStoreAndStartsASurvivalRun ()
 	{
-		Coins = 50000;
+		Coins = 100000;
 		OpenMenu ();
 		Tap ("Store");
-		Buy ("Survival Mode");
-		Assert.Equal (0, Coins);
+		TapAt (Buy ("Survival Mode"));
+		Assert.Equal (50000, Coins);
 		Assert.Equal (1, PlayerPrefs.GetInt ("SurvivalModeIsBought"));
 		Tap ("Back");
 		Tap ("Survival Mode");
