@@ -8,6 +8,9 @@ public static class GameScene
 {
 	const float PersonY = 6f;
 	const float StripeWidth = 4f;
+	// User layers, as the project's layer settings name them.
+	const int BottleLayer = 8;
+	const int MagnetLayer = 9;
 
 	public static void Build ()
 	{
@@ -98,8 +101,17 @@ public static class GameScene
 		person.alcoholDecSpeed = 4f;
 		person.flashTexture = flash.transform;
 		person.alcoholText = alcoholText;
+		// The magnet: a trigger across the three lanes, above and below the runner and longer than its box.
+		SpecialEffect magnet = Effect ("GoldenStaffEffect", effects, "~ golden staff ~");
+		magnet.gameObject.layer = MagnetLayer;
+		var magnetBox = magnet.gameObject.AddComponent<BoxCollider> ();
+		magnetBox.isTrigger = true;
+		magnetBox.size = new Vector3 (6 * StripeWidth, 16, 16);
+		// The project's physics settings: the magnet's layer meets the bottles' layer alone.
+		for (int layer = 0; layer < 32; layer++)
+			Physics.IgnoreLayerCollision (MagnetLayer, layer, layer != BottleLayer);
 		person.specialEffects = new PersonController.SpecialEffectsInfo {
-			MagnetEffect = Effect ("GoldenStaffEffect", effects, "~ golden staff ~"),
+			MagnetEffect = magnet,
 			ShieldEffect = Effect ("TigerClawEffect", effects, "~ tiger claw ~"),
 			WineBoosterEffect = Effect ("WineBoosterEffect", effects, "~ big bite ~"),
 			RebirthEffect = rebirthEffect
@@ -158,11 +170,14 @@ public static class GameScene
 			typeof (ObjectsPool).GetField ("objs", BindingFlags.NonPublic | BindingFlags.Instance).SetValue (pool, new Transform[14]);
 		}
 		var obstacles = new GameObject ("ObstaclesController").AddComponent<ObstaclesController> ();
+		Transform bottle = PoolPrefab ("Bottle", prefabs, Obstacle.ObstacleType.Alcohol, Obstacle.ObstacleWidth.OneStripe, Obstacle.ObstacleAvoidWay.None, new Vector3 (2, 2, 1), 0.5f);
+		bottle.GetChild (0).Find ("Collider").gameObject.layer = BottleLayer;
+		// What a jump must not clear reaches 8.5 above the runner's height, past the top of a jump (4 up).
 		obstacles.prefabs = new[] {
-			PoolPrefab ("Bottle", prefabs, Obstacle.ObstacleType.Alcohol, Obstacle.ObstacleWidth.OneStripe, Obstacle.ObstacleAvoidWay.None, new Vector3 (2, 2, 1), 0.5f),
+			bottle,
 			PoolPrefab ("ObstacleUp", prefabs, Obstacle.ObstacleType.Obstacle, Obstacle.ObstacleWidth.AllStripes, Obstacle.ObstacleAvoidWay.Up, new Vector3 (14, 2, 1), -0.5f),
-			PoolPrefab ("ObstacleDown", prefabs, Obstacle.ObstacleType.Obstacle, Obstacle.ObstacleWidth.AllStripes, Obstacle.ObstacleAvoidWay.Down, new Vector3 (14, 2, 1), 1.5f),
-			PoolPrefab ("ObstacleAside", prefabs, Obstacle.ObstacleType.Obstacle, Obstacle.ObstacleWidth.OneStripe, Obstacle.ObstacleAvoidWay.Aside, new Vector3 (2, 4, 1), 0.5f),
+			PoolPrefab ("ObstacleDown", prefabs, Obstacle.ObstacleType.Obstacle, Obstacle.ObstacleWidth.AllStripes, Obstacle.ObstacleAvoidWay.Down, new Vector3 (14, 8, 1), 4.5f),
+			PoolPrefab ("ObstacleAside", prefabs, Obstacle.ObstacleType.Obstacle, Obstacle.ObstacleWidth.OneStripe, Obstacle.ObstacleAvoidWay.Aside, new Vector3 (2, 10, 1), 3.5f),
 			Arc (prefabs),
 			Dragon (prefabs),
 			CrossingDragon ("DragonRight", prefabs, Obstacle.ObstacleType.DragonRight, 12),
@@ -276,7 +291,7 @@ public static class GameScene
 		Transform root = PoolPrefab ("Arc", parent, Obstacle.ObstacleType.Arc, Obstacle.ObstacleWidth.AllStripes, Obstacle.ObstacleAvoidWay.Aside, Vector3.zero, 0);
 		Transform holder = Child ("ModelHolder", root.GetChild (0), new Vector3 (0, 0, TerrainController.PartLength / 2));
 		for (int i = 1; i <= 3; i++) {
-			Trigger ("box" + i, holder, new Vector3 ((i - 2) * StripeWidth, 0, 0), new Vector3 (2, 4, 1), 0.5f);
+			Trigger ("box" + i, holder, new Vector3 ((i - 2) * StripeWidth, 0, 0), new Vector3 (2, 10, 1), 3.5f);
 			Child ("plane0" + i, holder, new Vector3 ((i - 2) * StripeWidth, 0, 0));
 		}
 		return root;
@@ -285,7 +300,7 @@ public static class GameScene
 	// Stands in one lane.
 	static Transform Dragon (Transform parent)
 	{
-		Transform root = PoolPrefab ("Dragon", parent, Obstacle.ObstacleType.Dragon, Obstacle.ObstacleWidth.OneStripe, Obstacle.ObstacleAvoidWay.Aside, new Vector3 (2, 4, 1), 0.5f);
+		Transform root = PoolPrefab ("Dragon", parent, Obstacle.ObstacleType.Dragon, Obstacle.ObstacleWidth.OneStripe, Obstacle.ObstacleAvoidWay.Aside, new Vector3 (2, 10, 1), 3.5f);
 		root.GetChild (0).gameObject.AddComponent<DragonController> ();
 		return root;
 	}

@@ -120,6 +120,36 @@ public class RunTests : GameTest
 		Assert.Empty (Engine.Errors);
 	}
 
+	// A new run with one life: jumps before a thing of that type in lane 0; the run stops unless its avoid way is Up.
+	static Obstacle.ObstacleAvoidWay JumpBefore (Obstacle.ObstacleType type, string swipe = null)
+	{
+		StartClearRun ();
+		if (swipe != null)
+			Swipe (swipe);
+		int index = Place (type);
+		Obstacle obstacle = PlacedOn (index);
+		// The jump's top comes over the thing.
+		RunTo (index - 2);
+		Swipe ("up", 3);
+		RunTo (index);
+		Engine.RunFrames (8);
+		Assert.Equal (obstacle.AvoidWay != Obstacle.ObstacleAvoidWay.Up, PersonController.stopped);
+		return obstacle.AvoidWay;
+	}
+
+	[Fact]
+	public void AJumpClearsOnlyWhatMustBeJumped ()
+	{
+		var ways = new HashSet<Obstacle.ObstacleAvoidWay> ();
+		for (int n = 0; n < 10 && ways.Count < 3; n++)
+			ways.Add (JumpBefore (Obstacle.ObstacleType.Obstacle));
+		Assert.Equal (3, ways.Count);
+		JumpBefore (Obstacle.ObstacleType.Dragon);
+		// The arc leaves the middle lane free.
+		JumpBefore (Obstacle.ObstacleType.Arc, "left");
+		Assert.Empty (Engine.Errors);
+	}
+
 	[Fact]
 	public void ACrashCostsALifeAndTheRunnerIsRebornWhileLivesLast ()
 	{
@@ -200,6 +230,55 @@ public class RunTests : GameTest
 			Assert.False (Runner.IsPowerUp (powerUpType));
 			Assert.False (Shows (icon) || effect.gameObject.activeSelf);
 		}
+		Assert.Empty (Engine.Errors);
+	}
+
+	[Fact]
+	public void TheMagnetCollectsBottlesInEveryLaneAndNothingElseUntilItEnds ()
+	{
+		Coins = 0;
+		StartClearRun ();
+		RunTo (Place (Obstacle.ObstacleType.GoldenStaff) + 1);
+		Swipe ("left");
+		int first = Place (Obstacle.ObstacleType.Alcohol);
+		ObstaclesController.AddObstacleRequest (Obstacle.ObstacleType.Alcohol, null, first + 1);
+		ObstaclesController.AddObstacleRequest (Obstacle.ObstacleType.Claw, null, first + 3);
+		ObstaclesController.AddObstacleRequest (Obstacle.ObstacleType.Dragon, null, first + 5);
+		Obstacle bottle = PlacedOn (first);
+		RunTo (first + 7);
+		Assert.True (Runner.IsPowerUp (PowerUp.PowerUpType.GoldenStaff));
+		Assert.Equal (2, Coins);
+		Assert.Equal (2, Stats.BottlesCount);
+		Assert.Equal (-1000f, bottle.transform.position.z);
+		Assert.False (Runner.IsPowerUp (PowerUp.PowerUpType.TigerClaw));
+		Assert.Equal (1, PersonController.Lives);
+		for (int i = 0; i < 1000 && Runner.IsPowerUp (PowerUp.PowerUpType.GoldenStaff); i++)
+			Engine.RunFrame ();
+		RunTo (Place (Obstacle.ObstacleType.Alcohol) + 1);
+		Assert.Equal (2, Coins);
+		Assert.Empty (Engine.Errors);
+	}
+
+	[Fact]
+	public void APowerUpReachedAsTheGameIsPausedIsTakenAfterResumeForItsWholeTime ()
+	{
+		StartClearRun ();
+		BoxCollider claw = PlacedOn (Place (Obstacle.ObstacleType.Claw)).GetComponentInChildren<BoxCollider> ();
+		BoxCollider body = Runner.GetComponent<BoxCollider> ();
+		// Runs until the next frame's step takes the runner into the claw; the pause is touched in that frame.
+		float step = 0;
+		while (claw.bounds.min.z - body.bounds.max.z > step) {
+			float z = body.bounds.max.z;
+			Engine.RunFrame ();
+			step = body.bounds.max.z - z;
+		}
+		Tap ("[pause-button]");
+		Assert.True (body.bounds.Intersects (claw.bounds));
+		Engine.RunFrames (30);
+		Assert.False (Runner.IsPowerUp (PowerUp.PowerUpType.TigerClaw));
+		Tap ("Resume");
+		Assert.True (Runner.IsPowerUp (PowerUp.PowerUpType.TigerClaw));
+		Assert.Equal (PowerUp.GetPowerUpDurationTimeForPowerUpType (PowerUp.PowerUpType.TigerClaw), Runner.GetComponent<PowerUp> ().duration);
 		Assert.Empty (Engine.Errors);
 	}
 

@@ -352,6 +352,7 @@ namespace UnityEngine
 			{
 				var copy = new GameObject (g.name);
 				copy.activeSelfValue = g.activeSelfValue;
+				copy.layer = g.layer;
 				map [g] = copy;
 				map [g.transform] = copy.transform;
 				if (parent != null)
@@ -445,15 +446,18 @@ namespace UnityEngine
 			}
 		}
 
-		// OnTriggerEnter/Exit for active colliders that start or stop overlapping, where one is a trigger and one
-		// object has a Rigidbody; both objects get the message.
+		// OnTriggerEnter/Exit for active colliders that start or stop overlapping, where one is a trigger, one
+		// object has a Rigidbody and their layers meet; both objects get the message. No physics runs while time stands.
 		static void StepTriggers ()
 		{
+			if (Time.timeScale == 0)
+				return;
 			var colliders = Objects.Where (g => g.activeInHierarchy).SelectMany (g => g.GetComponents<Collider> ()).Where (c => c.enabled).ToList ();
 			var now = new HashSet<(Collider, Collider)> ();
 			foreach (Collider a in colliders.Where (c => c.attachedRigidbody != null))
 				foreach (Collider b in colliders) {
-					if (a == b || a.attachedRigidbody == b.attachedRigidbody || !(a.isTrigger || b.isTrigger))
+					if (a == b || a.attachedRigidbody == b.attachedRigidbody || !(a.isTrigger || b.isTrigger)
+						|| Physics.GetIgnoreLayerCollision (a.gameObject.layer, b.gameObject.layer))
 						continue;
 					var pair = a.id < b.id ? (a, b) : (b, a);
 					if (!now.Contains (pair) && a.bounds.Intersects (b.bounds))

@@ -64,6 +64,7 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component> ();
 		internal bool activeSelfValue = true;
 		internal bool keptOnLoad;
+		public int layer;
 		readonly Transform transformValue;
 
 		public GameObject () : this ("New Game Object") { }

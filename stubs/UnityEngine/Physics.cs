@@ -1,4 +1,5 @@
-// Stand-in for Unity's physics (UnityEngine): colliders with world bounds, rigidbodies as state only, raycasts.
+// Stand-in for Unity's physics (UnityEngine): colliders with world bounds, rigidbodies as state only, raycasts, the
+// layers that meet.
 // Trigger messages are sent by Engine each frame.
 using System.Collections.Generic;
 using System.Linq;
@@ -53,6 +54,15 @@ namespace UnityEngine
 
 	public static class Physics
 	{
+		static readonly bool[,] ignored = new bool[32, 32];
+
+		public static void IgnoreLayerCollision (int layer1, int layer2, bool ignore)
+		{
+			ignored [layer1, layer2] = ignored [layer2, layer1] = ignore;
+		}
+
+		internal static bool GetIgnoreLayerCollision (int layer1, int layer2) { return ignored [layer1, layer2]; }
+
 		public static RaycastHit[] RaycastAll (Ray ray, float maxDistance)
 		{
 			var hits = new List<RaycastHit> ();
