@@ -45,7 +45,11 @@ public class AdManager : MonoBehaviour
         admobAppId = "YOUR_ADMOB_APP_ID";
         admobRewardVideoId = "YOUR_ADMOB_REWARDED_VIDEO_ID";
         admobInterstisialId = "YOUR_ADMOB_INTERSTITIAL_ID";
-        Advertisement.Initialize(AndroidUnityAdsGameID, true);
+#if UNITY_IOS
+        Advertisement.Initialize(iOSUnityAdsGameID, Debug.isDebugBuild);
+#else
+        Advertisement.Initialize(AndroidUnityAdsGameID, Debug.isDebugBuild);
+#endif
         initializeInMobiAds();
     }
     // Use this for initialization
@@ -194,6 +198,7 @@ public class AdManager : MonoBehaviour
     public void HandleInMobiAdDismissed(object sender, EventArgs args)
     {
         print("InMobi HandleAdDismissed event received");
+        inMobiRewardedVideoAd.LoadAd();
     }
 
     public void HandleInMobiAdInteraction(object sender, AdInteractionEventArgs args)

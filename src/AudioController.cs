@@ -58,11 +58,11 @@ public class AudioController : MonoBehaviour
 
     void Update()
     {
+		musicSource.volume = IsMusicEnabled ? MusicVolume : 0;
+		funnyMusicSource.volume = IsMusicEnabled ? MusicVolume : 0;
 		if (Time.time > nextActionTime) {
 			nextActionTime += period;
-			musicSource.volume = IsMusicEnabled ? MusicVolume : 0;
 			runnGallopeSource.volume = IsMusicEnabled ? MusicVolume : 0;
-			funnyMusicSource.volume = IsMusicEnabled ? MusicVolume : 0;
 		}
     }
 

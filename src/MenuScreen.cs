@@ -139,8 +139,7 @@ public class MenuScreen : MonoBehaviour
 		var guiText = textObj.AddComponent<GUIText> ();
 		guiText.font = font;
 
-        // Heights up to 1200 get 45 and 1700 or more get 80; heights strictly between 1200 and
-        // 1700 fall through to size 4.
+        // Heights below 1700 get 45 and 1700 or more get 80.
         if (Screen.height <= 520)
         {
             guiText.fontSize = 45;
@@ -155,7 +154,7 @@ public class MenuScreen : MonoBehaviour
         }
         else
         {
-            guiText.fontSize = 4;
+            guiText.fontSize = 45;
         }
 
 		guiText.material.color = new Color (0f, 0f, 0f);
@@ -281,7 +280,7 @@ public class MenuScreen : MonoBehaviour
 		};
 		var rightStyle = new GUIStyle
 		{
-			font = fontLeft,
+			font = fontRight,
 			alignment = TextAnchor.MiddleLeft,
 			normal =
 			{

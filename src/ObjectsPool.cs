@@ -60,10 +60,7 @@ public class ObjectsPool : MonoBehaviour {
 		if (found)
 		{
 			o.position = positionForPulledObjects;
-			if (Instance.objs[Instance.positionsIndexesByObjects [o]] != null)
-			{
-				Instance.objs[Instance.positionsIndexesByObjects [o]].parent = Instance.transform;
-			}
+			o.parent = Instance.transform;
 		}
 		
 		return o;

@@ -741,9 +741,9 @@ public class PersonController : MonoBehaviour {
 		} else if (left  && CurrentStripe > minStripe)
 			Turn(false);
 
-		if (movingUp && CurrentStripe < maxStripe)
+		if (movingUp)
 			UpAnimationDuration();
-		else if (movingDown && CurrentStripe > minStripe)
+		else if (movingDown)
 			UpAnimationDuration();
 
 
@@ -829,6 +829,7 @@ public class PersonController : MonoBehaviour {
 			print ("!failed  before person.transform.localPosition ="+person.transform.localPosition + "  fallPosition.z="+fallPosition.z + " fallVelocity.z =" + fallVelocity.z );
 			person.transform.localPosition = new Vector3(person.transform.localPosition.x, person.transform.localPosition.y, 0);
 			failed = true;
+			fallVelocity = StartFallVelocity;
 
 			if (Tools.RandomBool)
 				fallPosition.x = person.transform.localPosition.x + UnityEngine.Random.Range(minFallShifted, maxFallShifted);
@@ -856,7 +857,8 @@ public class PersonController : MonoBehaviour {
 		}
 	}
 
-	Vector3 fallVelocity = new Vector3(0.5f, 0, -20.6f);
+	static readonly Vector3 StartFallVelocity = new Vector3(0.5f, 0, -20.6f);
+	Vector3 fallVelocity = StartFallVelocity;
 	float fallTime = 3.5f;
 	bool failed = false;
 	
@@ -950,6 +952,8 @@ public class PersonController : MonoBehaviour {
 		stopped = false;
 		Lives++;
 		smashed = false;
+		failed = false;
+		person.position = StationaryPosition;
 		Rebirth();
 		updateAnimation = true;
 	}

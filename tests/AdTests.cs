@@ -41,8 +41,12 @@ public class AdTests : GameTest
 		Assert.Equal (1, PersonController.Lives);
 		Crash ();
 		Assert.True (Shows ("One More Life?"));
+		// The runner falls while the dialog shows; the new life puts it back at its height.
+		Engine.RunFrames (30);
+		Assert.True (PersonController.Instance.Person.position.y < 5.9f);
 		Tap ("Yes");
 		AssertRunsOn ();
+		Assert.Equal (6f, PersonController.Instance.Person.position.y, 2);
 		// Past the rebirth's shelter (4 s).
 		Engine.RunFrames (150);
 		Crash ();

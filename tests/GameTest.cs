@@ -13,6 +13,7 @@ public abstract class GameTest
 	protected GameTest ()
 	{
 		Engine.Reset ();
+		Engine.SetScreen (1080, 1920);
 		Engine.RegisterScene ("Menu", MenuScene.Build);
 		Engine.RegisterScene ("Game", GameScene.Build);
 		PurchaseManager.m_Controller = null;

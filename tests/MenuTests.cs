@@ -34,8 +34,11 @@ public class MenuTests : GameTest
 	[Fact]
 	public void OptionsBackSavesAndReloadKeepsOldValues ()
 	{
+		// A 1280-high phone screen gets readable headers.
+		Engine.SetScreen (720, 1280);
 		OpenMenu ();
 		Tap ("Options");
+		Assert.Equal (45, Object.FindObjectsOfType<GUIText> ().Single (t => t.text == "Options").fontSize);
 		Engine.Slide (Slider (0), 0.2f);
 		Engine.Slide (Slider (1), 0.4f);
 		Engine.RunFrames (2);

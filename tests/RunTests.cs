@@ -201,6 +201,10 @@ public class RunTests : GameTest
 		Assert.Equal (new[] { 1f, 1.1f, 1.2f }, sounds.Take (3).Select (s => (float)System.Math.Round (s.pitch, 2)));
 		Assert.Equal (ObjectsPool.Instance.transform, bottle.transform.parent.parent);
 		Assert.Equal (-1000f, bottle.transform.position.z);
+		// Pulled straight from its part, a bottle goes under the pool.
+		Obstacle next = PlacedOn (Place (Obstacle.ObstacleType.Alcohol));
+		ObjectsPool.Pull (next.transform);
+		Assert.Equal (ObjectsPool.Instance.transform, next.transform.parent);
 		Assert.Empty (Engine.Errors);
 	}
 

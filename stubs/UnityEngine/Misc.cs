@@ -152,6 +152,8 @@ namespace UnityEngine
 
 	public static class Debug
 	{
+		// The host runs as a development build.
+		public static bool isDebugBuild { get { return true; } }
 		public static void Log (object message) { Console.WriteLine (message); }
 		public static void LogError (object message) { Console.WriteLine (message); }
 		public static void DrawLine (Vector3 start, Vector3 end, Color color) { }
