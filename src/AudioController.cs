@@ -5,7 +5,7 @@ public class AudioController : MonoBehaviour
     public AudioListener listener;
 
     private AudioSource musicSource;
-    private AudioSource runnGallopeSource;
+    private AudioSource gallopSource;
     private AudioSource funnyMusicSource;
 
     public static AudioController Instance;
@@ -32,8 +32,8 @@ public class AudioController : MonoBehaviour
         musicSource = listener.gameObject.AddComponent<AudioSource>();
         musicSource.loop = true;
 
-        runnGallopeSource = listener.gameObject.AddComponent<AudioSource>();
-        runnGallopeSource.loop = true;
+        gallopSource = listener.gameObject.AddComponent<AudioSource>();
+        gallopSource.loop = true;
 
         funnyMusicSource = listener.gameObject.AddComponent<AudioSource>();
         funnyMusicSource.loop = true;
@@ -62,7 +62,7 @@ public class AudioController : MonoBehaviour
 		funnyMusicSource.volume = IsMusicEnabled ? MusicVolume : 0;
 		if (Time.time > nextActionTime) {
 			nextActionTime += period;
-			runnGallopeSource.volume = IsMusicEnabled ? MusicVolume : 0;
+			gallopSource.volume = IsMusicEnabled ? MusicVolume : 0;
 		}
     }
 
@@ -80,10 +80,10 @@ public class AudioController : MonoBehaviour
         Instance.musicSource.clip = clip;
         Instance.musicSource.Play();
 		
-        if (Instance.runnGallopeSource != null)
+        if (Instance.gallopSource != null)
         {
-            Instance.runnGallopeSource.clip = runClip;
-            Instance.runnGallopeSource.Play();
+            Instance.gallopSource.clip = runClip;
+            Instance.gallopSource.Play();
 
             Instance.funnyMusicSource.clip = funMusicClip;
             Instance.funnyMusicSource.Play();
@@ -94,15 +94,15 @@ public class AudioController : MonoBehaviour
     public static void StopMusic()
     {
         Instance.musicSource.Stop();
-        Instance.runnGallopeSource.Stop();
+        Instance.gallopSource.Stop();
         Instance.funnyMusicSource.Stop();
     }
 
     public static void UpdateMusicVolume(float inVolume)
     {
-        if (Instance != null && Instance.runnGallopeSource != null)
+        if (Instance != null && Instance.gallopSource != null)
         {
-            Instance.runnGallopeSource.volume = inVolume;
+            Instance.gallopSource.volume = inVolume;
         }
     }
 
