@@ -315,17 +315,17 @@ public class UIController : MonoBehaviour {
 
 		curY = 0;
 		
-		GUI.Label(Tools.ScaledRect(deathScreenLeftTextRect.x, deathScreenLeftTextRect.y + curY, deathScreenLeftTextRect.width, deathScreenLeftTextRect.height, true, false), String.Format("{0}", "Distance:"), leftStyle);
+		GUI.Label(Tools.ScaledRect(deathScreenLeftTextRect.x, deathScreenLeftTextRect.y + curY, deathScreenLeftTextRect.width, deathScreenLeftTextRect.height, true, false), "Distance:", leftStyle);
 		GUI.Label(Tools.ScaledRect(deathScreenRightTextRect.x, deathScreenRightTextRect.y + curY, deathScreenRightTextRect.width, deathScreenRightTextRect.height, true, false), String.Format("{0} m", StatsController.Instance.Distance), rightStyle);
 		
 		curY += deathScreenTextPadding;
 		
-		GUI.Label(Tools.ScaledRect(deathScreenLeftTextRect.x, deathScreenLeftTextRect.y + curY, deathScreenLeftTextRect.width, deathScreenLeftTextRect.height, true, false), String.Format("{0}", "Coins:"), leftStyle);
+		GUI.Label(Tools.ScaledRect(deathScreenLeftTextRect.x, deathScreenLeftTextRect.y + curY, deathScreenLeftTextRect.width, deathScreenLeftTextRect.height, true, false), "Coins:", leftStyle);
 		GUI.Label(Tools.ScaledRect(deathScreenRightTextRect.x, deathScreenRightTextRect.y + curY, deathScreenRightTextRect.width, deathScreenRightTextRect.height, true, false), String.Format("{0}", StatsController.Instance.BottlesCount), rightStyle);
 		
 		curY += deathScreenTextPadding;
 		
-		GUI.Label(Tools.ScaledRect(deathScreenLeftTextRect.x, deathScreenLeftTextRect.y + curY, deathScreenLeftTextRect.width, deathScreenLeftTextRect.height, true, false), String.Format("{0}", "Multiplier:"), leftStyle);
+		GUI.Label(Tools.ScaledRect(deathScreenLeftTextRect.x, deathScreenLeftTextRect.y + curY, deathScreenLeftTextRect.width, deathScreenLeftTextRect.height, true, false), "Multiplier:", leftStyle);
 		GUI.Label(Tools.ScaledRect(deathScreenRightTextRect.x, deathScreenRightTextRect.y + curY, deathScreenRightTextRect.width, deathScreenRightTextRect.height, true, false), String.Format("{0} x", StatsController.Instance.Multiplier), rightStyle);
 		
 		
@@ -413,22 +413,22 @@ public class UIController : MonoBehaviour {
 
 		curY = 0;
 		
-		GUI.Label(Tools.ScaledRect(pauseMenuLeftTextRect.x, pauseMenuLeftTextRect.y + curY, pauseMenuLeftTextRect.width, pauseMenuLeftTextRect.height, true, false), String.Format("{0}", "Score:"), leftStyle);
+		GUI.Label(Tools.ScaledRect(pauseMenuLeftTextRect.x, pauseMenuLeftTextRect.y + curY, pauseMenuLeftTextRect.width, pauseMenuLeftTextRect.height, true, false), "Score:", leftStyle);
 		GUI.Label(Tools.ScaledRect(pauseMenuRightTextRect.x, pauseMenuRightTextRect.y + curY, pauseMenuRightTextRect.width, pauseMenuRightTextRect.height, true, false), String.Format("{0:N0}", StatsController.Instance.Score), rightStyle);
 		
 		curY += pauseMenuTextPadding;
 		
-		GUI.Label(Tools.ScaledRect(pauseMenuLeftTextRect.x, pauseMenuLeftTextRect.y + curY, pauseMenuLeftTextRect.width, pauseMenuLeftTextRect.height, true, false), String.Format("{0}", "Distance:"), leftStyle);
+		GUI.Label(Tools.ScaledRect(pauseMenuLeftTextRect.x, pauseMenuLeftTextRect.y + curY, pauseMenuLeftTextRect.width, pauseMenuLeftTextRect.height, true, false), "Distance:", leftStyle);
 		GUI.Label(Tools.ScaledRect(pauseMenuRightTextRect.x, pauseMenuRightTextRect.y + curY, pauseMenuRightTextRect.width, pauseMenuRightTextRect.height, true, false), String.Format("{0} m", StatsController.Instance.Distance), rightStyle);
 		
 		curY += pauseMenuTextPadding;
 		
-		GUI.Label(Tools.ScaledRect(pauseMenuLeftTextRect.x, pauseMenuLeftTextRect.y + curY, pauseMenuLeftTextRect.width, pauseMenuLeftTextRect.height, true, false), String.Format("{0}", "coins:"), leftStyle);
+		GUI.Label(Tools.ScaledRect(pauseMenuLeftTextRect.x, pauseMenuLeftTextRect.y + curY, pauseMenuLeftTextRect.width, pauseMenuLeftTextRect.height, true, false), "coins:", leftStyle);
 		GUI.Label(Tools.ScaledRect(pauseMenuRightTextRect.x, pauseMenuRightTextRect.y + curY, pauseMenuRightTextRect.width, pauseMenuRightTextRect.height, true, false), String.Format("{0}", StatsController.Instance.BottlesCount), rightStyle);
 		
 		curY += pauseMenuTextPadding;
 		
-		GUI.Label(Tools.ScaledRect(pauseMenuLeftTextRect.x, pauseMenuLeftTextRect.y + curY, pauseMenuLeftTextRect.width, pauseMenuLeftTextRect.height, true, false), String.Format("{0}", "Multiplier:"), leftStyle);
+		GUI.Label(Tools.ScaledRect(pauseMenuLeftTextRect.x, pauseMenuLeftTextRect.y + curY, pauseMenuLeftTextRect.width, pauseMenuLeftTextRect.height, true, false), "Multiplier:", leftStyle);
 		GUI.Label(Tools.ScaledRect(pauseMenuRightTextRect.x, pauseMenuRightTextRect.y + curY, pauseMenuRightTextRect.width, pauseMenuRightTextRect.height, true, false), String.Format("{0} x", StatsController.Instance.Multiplier), rightStyle);
 	}
 	
