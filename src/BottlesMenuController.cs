@@ -195,7 +195,7 @@ public class BottlesMenuController : MonoBehaviour, IStoreListener
         {
             GUI.skin = MenuSkin;
             
-            BottlesButtonInfo rectsInfo = IsChecked ? (BottlesButtonInfo)Info : (BottlesButtonInfo)Info;
+            BottlesButtonInfo rectsInfo = (BottlesButtonInfo)Info;
             
 			GUIStyle buyButtonStyle = new GUIStyle(OptionsSkin.button) { font = ButtonNameFont, padding = { top = 2 } };
             if (GUI.Button(

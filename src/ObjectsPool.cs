@@ -36,7 +36,7 @@ public class ObjectsPool : MonoBehaviour {
 		for (int i = 0; i < objsPositions.Length; ++i) {
 			for (int j = 0; j < copies[i].Length; ++j) {
 				print (i+" "+j);
-				copies[i][j] = (Transform)Instantiate(objsPositions[i]);
+				copies[i][j] = Instantiate(objsPositions[i]);
 				foreach (Transform o in copies[i][j])
 				{
 					positionsIndexesByObjects.Add(o, i);
