@@ -390,7 +390,7 @@ public class PersonController : MonoBehaviour {
 
 		collidersEntered = new List<Collider>();
 
-		Vehicle = (PersonController.PlayerVehicle)PlayerPrefs.GetInt("PlayerVehicle", (int)(0));
+		Vehicle = (PlayerVehicle)PlayerPrefs.GetInt("PlayerVehicle", 0);
 
 
 		SetLives();
@@ -976,7 +976,7 @@ public class PersonController : MonoBehaviour {
 	void ShowRebirthEffect() {
 		Vector3 pos = Character.Find("SpecialEffects").localPosition;
 		float shift = transform.InverseTransformPoint(TerrainController.Instance.transform.position).y;
-		Transform rebirthTransform = Instantiate(specialEffects.RebirthEffect) as Transform;
+		Transform rebirthTransform = Instantiate(specialEffects.RebirthEffect);
 		rebirthTransform.parent = Character;
 		rebirthTransform.rotation = Quaternion.identity;
 		rebirthTransform.localPosition = new Vector3(pos.x, shift, pos.z);

@@ -114,13 +114,13 @@ public class StoreMenuController : MonoBehaviour
         string buttonId = null;
         switch (vehicle)
         {
-            case global::PersonController.PlayerVehicle.HoverBoard:
+            case PersonController.PlayerVehicle.HoverBoard:
                 buttonId = HoverBoardButtonId;
                 break;
-            case global::PersonController.PlayerVehicle.StolenCape:
+            case PersonController.PlayerVehicle.StolenCape:
                 buttonId = StolenCapeButtonId;
                 break;
-            case global::PersonController.PlayerVehicle.UFOFromPluto:
+            case PersonController.PlayerVehicle.UFOFromPluto:
                 buttonId = UFOFromPlutoButtonId;
                 break;
         }
@@ -800,7 +800,7 @@ public class StoreMenuController : MonoBehaviour
                 font = InGameSkin.font,
                 fontSize = (int)(MenuFontController.getFontSize() * 1.2f),
                 alignment = TextAnchor.MiddleRight,
-                normal = { textColor = !IsBought ? new Color(1f, 1f, 1f) : new Color(1f, 1f, 1f) }
+                normal = { textColor = new Color(1f, 1f, 1f) }
             };
             // Owned items show "Active" or "Bought" instead of a price. Anything else shows the
             // price with group separators.
@@ -843,7 +843,7 @@ public class StoreMenuController : MonoBehaviour
                 };
                 // Items without levels always show their description in the unchecked layout, even
                 // when checked. Levelled items show it only while checked, in the checked layout.
-                StoreButtonInfo descriptionInfo = Level == -1 ? (StoreButtonInfo)Info : (StoreButtonInfo)info;
+                StoreButtonInfo descriptionInfo = Level == -1 ? (StoreButtonInfo)Info : info;
                 GUI.Label(Tools.ScaledRect(descriptionInfo.descriptionRect.x, descriptionInfo.descriptionRect.y + padding, descriptionInfo.descriptionRect.width, descriptionInfo.descriptionRect.height, false, false), Description, descriptionStyle);
             }
 		}
