@@ -168,7 +168,7 @@ public class MenuScreen : MonoBehaviour
 		lastCloudsDrawn = DateTime.Now;
 	}
 
-    public float period = 6f + 0.1f;
+    public float period = 6.1f;
     float arrowY = 65;
      float  arrowDelta = 1;
     float arrowUpDown = 1;

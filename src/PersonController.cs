@@ -132,8 +132,7 @@ public class PersonController : MonoBehaviour {
 
 	float TerrainPartPosition(float time) {
 		float z = ZPosition(time);
-		float terrainPartLength = 8;
-		return z/ terrainPartLength;
+		return z / TerrainController.PartLength;
 	}
 
 	public float TerrainPartPositionRelative(float pos0, float time0, float time) {
@@ -390,7 +389,7 @@ public class PersonController : MonoBehaviour {
 
 		collidersEntered = new List<Collider>();
 
-		Vehicle = (PlayerVehicle)PlayerPrefs.GetInt("PlayerVehicle", 0);
+		Vehicle = (PlayerVehicle)PlayerPrefs.GetInt(StoreMenuController.PlayerVehicleKey, 0);
 
 
 		SetLives();

@@ -584,7 +584,7 @@ public class StoreMenuController : MonoBehaviour
                         IsSelected = false,
                         Description = "Increase the duration of the Magnet",
                         Level = PlayerPrefs.GetInt("GoldenStaffLevel", 0),
-                        AchievementId = "in.ellavel.gangnamrun.fullyupgrademagnet",           
+                        AchievementId = AchievementsController.FullyUpgradeGoldenBarId,           
 						Icon = Resources.Load("icon-golden-staff") as Texture2D
                     },
                     new StoreButton()
@@ -599,7 +599,7 @@ public class StoreMenuController : MonoBehaviour
                         IsSelected = false,
                         Description = "Increase the duration of the Doodle Doo",
                         Level = PlayerPrefs.GetInt("WormHoleLevel", 0),
-                        AchievementId = "in.ellavel.gangnamrun.fullyupgradedoodledoo",
+                        AchievementId = AchievementsController.FullyUpgradeWormholeId,
 						Icon = Resources.Load("icon-wormhole") as Texture2D
                     },
                     new StoreButton()
@@ -614,7 +614,7 @@ public class StoreMenuController : MonoBehaviour
                         IsSelected = false,
                         Description = "Increase the duration of the Big Bite",
                         Level = PlayerPrefs.GetInt("WineBoosterLevel", 0),
-                        AchievementId = "in.ellavel.gangnamrun.fullyupgrade2xbigbite",
+                        AchievementId = AchievementsController.FullyUpgrade2XMegaBottleId,
 						Icon = Resources.Load("icon-megabottle") as Texture2D
                     },
                     new StoreButton()
@@ -629,7 +629,7 @@ public class StoreMenuController : MonoBehaviour
                         IsSelected = false,
                         Description = "Increase the duration of the Shield",
                         Level = PlayerPrefs.GetInt("TigerClawLevel", 0),
-                        AchievementId = "in.ellavel.gangnamrun.fullyupgradeshield",
+                        AchievementId = AchievementsController.FullyUpgradeTigerClawId,
 						Icon = Resources.Load("icon-lion") as Texture2D
                     },
                     new StoreButton()
@@ -659,7 +659,7 @@ public class StoreMenuController : MonoBehaviour
                         IsSelected = PlayerPrefs.GetInt(PlayerVehicleKey, 0) == 1, 
                         Description = "2 Lives always when you upgrade\nto This",
                         Level = -1,
-                        AchievementId = "in.ellavel.gangnamrun.unlockhoverboard",
+                        AchievementId = AchievementsController.UnlockHoverBoardId,
 						Icon = Resources.Load("icon-hoverboard") as Texture2D
                     },
                     new StoreButton()
@@ -674,7 +674,7 @@ public class StoreMenuController : MonoBehaviour
                         IsSelected = PlayerPrefs.GetInt(PlayerVehicleKey, 0) == 2, 
                         Description = "3 Lives always when you upgrade\nto this",
                         Level = -1,
-                        AchievementId = "in.ellavel.gangnamrun.unlockstolencape",
+                        AchievementId = AchievementsController.UnlockStolenCapeId,
 						Icon = Resources.Load("icon-stolencape") as Texture2D
                     },
                     new StoreButton()
@@ -689,7 +689,7 @@ public class StoreMenuController : MonoBehaviour
                         IsSelected = PlayerPrefs.GetInt(PlayerVehicleKey, 0) == 3, 
                         Description = "5 Lives always when you upgrade\nto this",
                         Level = -1,
-                        AchievementId = "in.ellavel.gangnamrun.unlockufofrompluto",
+                        AchievementId = AchievementsController.UnlockUFOfromPlutoId,
 						Icon = Resources.Load("icon-ufo") as Texture2D
                     },
                     
