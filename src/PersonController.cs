@@ -740,9 +740,7 @@ public class PersonController : MonoBehaviour {
 		} else if (left  && CurrentStripe > minStripe)
 			Turn(false);
 
-		if (movingUp)
-			UpAnimationDuration();
-		else if (movingDown)
+		if (IsVerticalMotion)
 			UpAnimationDuration();
 
 
