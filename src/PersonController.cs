@@ -809,7 +809,7 @@ public class PersonController : MonoBehaviour {
 		
 		if (lastTerrainPart.IndexNumber != CurrentTerrainPart.IndexNumber) {
 			StatsController.Instance.ReportDistance(1);
-			if (Vehicle == 0)
+			if (Vehicle == PlayerVehicle.TheFatDragon)
 				StatsController.Instance.ReportDistanceOnDragon(1);
 		}
 		if (turning == 0)
